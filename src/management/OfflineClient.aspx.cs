@@ -20,8 +20,8 @@ public partial class management_OfflineClient : System.Web.UI.Page
 
     /// <summary>
     /// Appends the current entry to the table loaded from the XML file. The values are passed
-    /// positionally, so their order must follow the column order of the loaded table; a value out
-    /// of place lands in the wrong column without error.
+    /// positionally in the column order of createXMLFileStructure, AuthFlag included, which is the
+    /// column order of the loaded table.
     /// </summary>
     public void addRowsToDataSet()
     {
@@ -93,6 +93,7 @@ public partial class management_OfflineClient : System.Web.UI.Page
                   , NsdlOfflineAccount_ThirdHolderAuthFlag
                   , NsdlOfflineAccount_ThirdHolderPANFlag
                   , NsdlOfflineAccount_CommodityFlag
+                  , NsdlOfflineAccount_AuthFlag
                   , NsdlOfflineAccount_FirstHolderNoNominationFlag
                   );
         // Re-applying the name keeps the element name written to the file, and read by the stored
@@ -595,6 +596,9 @@ public partial class management_OfflineClient : System.Web.UI.Page
         cn.Open();
         SqlCommand com = new SqlCommand("sp_Insert_Trans_NSDLOfflineAccont", cn);
         com.CommandType = CommandType.StoredProcedure;
+        // The batch saved so far is loaded from the user's file, where one exists.
+        if (File.Exists(Server.MapPath(OfflineClient_XMLPATH)))
+            datatemp.ReadXml(Server.MapPath(OfflineClient_XMLPATH));
         // The parameters are built before the empty check. The connection is open at this point,
         // and the early return closes it.
         com.Parameters.AddWithValue("@dp", Session["usersegid"].ToString());
