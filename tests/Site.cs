@@ -139,7 +139,7 @@ public class Browser
     public Browser Upload(string field, string fileName, params (string, string)[] values)
     {
         var content = fileName == "" ? new byte[0] : File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", fileName));
-        return Post(null, "", (field, fileName == "" ? "empty.txt" : fileName, content), values);
+        return Post(null, "", (field, fileName, content), values);
     }
 
     /// <summary>An ASP.NET client callback (CallServer) to the page.</summary>
