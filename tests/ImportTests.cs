@@ -37,5 +37,7 @@ public class ImportTests
         Assert.Matches("numFmtId=\"1\"(.*)numFmtId=\"2\"", Part("xl/styles.xml"));
         b = new Browser(site).SignIn("admin", page: "/management/Reco_EDFLedger.aspx").Upload("OFDSelectFile", "empty.csv", ("BtnSave", "Generate"));
         Assert.Contains("No records found!!", b.Html);
+        b = new Browser(site).SignIn("admin", page: "/management/Reco_EDFLedger.aspx").Upload("OFDSelectFile", "closing.csv", ("BtnSave", "Generate"));
+        Assert.Contains("Line 1 of the EDF file has 4 fields, not 11.<br>Error Generating. Please try again", b.Html);
     }
 }

@@ -522,7 +522,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
                                     template = ",,,,,,,,,,";
                                 }
                             }
-                            else if (template.Length > 23)
+                            if (template.Length > 23)
                             {
                                 if (template.Substring(0, 24) == "New Description Format: ")
                                 {

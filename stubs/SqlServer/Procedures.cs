@@ -55,10 +55,11 @@ public static class Procedures
         foreach (var line in Lines(S(p, "FilePath")))
         {
             var f = line.Split(',').Select(x => x.Trim()).ToArray();
+            if (f.Length != 11) throw new Exception("Line " + (rows.Count + 1) + " of the EDF file has " + f.Length + " fields, not 11.");
             var row = new object[11];
             for (int i = 0; i < 11; i++)
             {
-                string v = i < f.Length ? f[i] : "";
+                string v = f[i];
                 if (i < 3) row[i] = v;
                 else if (i % 2 == 1) row[i] = long.TryParse(v, out long n) ? n : 0L;
                 else row[i] = decimal.TryParse(v, NumberStyles.Any, Inv, out decimal d) ? d : 0m;
