@@ -245,24 +245,14 @@ class TdsSession
         byte type = m[p++];
         switch (type)
         {
-            case 0x1F: return DBNull.Value;
-            case 0x30: return (long)m[p++];
-            case 0x32: return (long)m[p++];
-            case 0x34: p += 2; return (long)BitConverter.ToInt16(m, p - 2);
-            case 0x38: p += 4; return (long)BitConverter.ToInt32(m, p - 4);
-            case 0x7F: p += 8; return BitConverter.ToInt64(m, p - 8);
-            case 0x3E: p += 8; return BitConverter.ToDouble(m, p - 8);
-            case 0x3D: p += 8; return DateTimeValue(m, p - 8);
-            case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x6E: case 0x24:
+            case 0x26: case 0x68: case 0x6D: case 0x6F:
                 {
                     p++; // max length
                     int len = m[p++];
                     int at = p; p += len;
                     if (len == 0) return DBNull.Value;
                     if (type == 0x6D) return len == 4 ? BitConverter.ToSingle(m, at) : BitConverter.ToDouble(m, at);
-                    if (type == 0x6F) return DateTimeValue(m, at);
-                    if (type == 0x24) return new Guid(new ReadOnlySpan<byte>(m, at, 16)).ToString();
-                    if (type == 0x6E) return len == 4 ? BitConverter.ToInt32(m, at) / 10000m : ((long)BitConverter.ToInt32(m, at) << 32 | BitConverter.ToUInt32(m, at + 4)) / 10000m;
+                    if (type == 0x6F) return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(m, at)).AddMilliseconds(BitConverter.ToUInt32(m, at + 4) * 10 / 3.0);
                     return len == 1 ? m[at] : len == 2 ? BitConverter.ToInt16(m, at) : len == 4 ? BitConverter.ToInt32(m, at) : BitConverter.ToInt64(m, at);
                 }
             case 0x6A: case 0x6C:
@@ -276,32 +266,10 @@ class TdsSession
                     p += len;
                     return new decimal(bits[0], bits[1], bits[2], !positive, (byte)scale);
                 }
-            case 0x28:
-                {
-                    int len = m[p++]; if (len == 0) return DBNull.Value;
-                    int days = m[p] | m[p + 1] << 8 | m[p + 2] << 16; p += 3;
-                    return new DateTime(1, 1, 1).AddDays(days);
-                }
-            case 0x2A: case 0x29: case 0x2B:
-                {
-                    int scale = m[p++]; int len = m[p++]; if (len == 0) return DBNull.Value;
-                    int timeLen = scale <= 2 ? 3 : scale <= 4 ? 4 : 5;
-                    long ticks = 0;
-                    for (int i = timeLen - 1; i >= 0; i--) ticks = ticks << 8 | m[p + i];
-                    for (int i = scale; i < 7; i++) ticks *= 10;
-                    var value = new DateTime(ticks);
-                    if (type != 0x29)
-                    {
-                        int days = m[p + timeLen] | m[p + timeLen + 1] << 8 | m[p + timeLen + 2] << 16;
-                        value = new DateTime(1, 1, 1).AddDays(days).Add(new TimeSpan(ticks));
-                    }
-                    p += len;
-                    return value;
-                }
-            case 0xE7: case 0xA7: case 0xAF: case 0xEF: case 0xA5: case 0xAD:
+            case 0xE7: case 0xA7: case 0xAF: case 0xEF:
                 {
                     int max = BitConverter.ToUInt16(m, p); p += 2;
-                    if (type != 0xA5 && type != 0xAD) p += 5;
+                    p += 5; // collation
                     byte[] data;
                     if (max == 0xFFFF)
                     {
@@ -322,17 +290,11 @@ class TdsSession
                         if (len == 0xFFFF) return DBNull.Value;
                         data = new byte[len]; Array.Copy(m, p, data, 0, len); p += len;
                     }
-                    if (type == 0xA5 || type == 0xAD) return data;
                     return type == 0xE7 || type == 0xEF ? Encoding.Unicode.GetString(data) : Encoding.Latin1.GetString(data);
                 }
             default:
                 throw new NotSupportedException("parameter type 0x" + type.ToString("X2"));
         }
-    }
-
-    static DateTime DateTimeValue(byte[] m, int at)
-    {
-        return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(m, at)).AddMilliseconds(BitConverter.ToUInt32(m, at + 4) * 10 / 3.0);
     }
 
     // --- results ---
