@@ -38,6 +38,12 @@ public class ArbGroupTests
         Assert.DoesNotContain("ARB01", Codes(b));
         Assert.Equal(0L, site.Scalar("select count(*) from Trans_ArbGroupMembers where ArbGroupMembers_GroupCode='ARB01'"));
         Assert.Equal(1L, site.Scalar("select count(*) from Trans_ArbGroupMembers where ArbGroupMembers_GroupCode='ARB02'"));
+        // A user without the page's right who posts the same delete is sent to the sign-in and nothing goes.
+        var clerk = new Browser(site).SignIn("clerk");
+        clerk.Url = b.Url;
+        clerk.Html = b.Html;
+        Assert.Contains("/Login.aspx", clerk.Post("GridArbGroup", "DEL:2", null).Url);
+        Assert.Equal(1L, site.Scalar("select count(*) from Master_ArbGroup where ArbGroup_Code='ARB02'"));
     }
 
     [Fact]

@@ -22,6 +22,17 @@ public class GSTTests
         Assert.Equal(1L, site.Scalar("select count(*) from Config_GST where GST_ChargeGroupID='CG01' and GST_CompanyID='COM001' and GST_ExchangeSegmentID='EX001' and GST_CGST=9"));
         Assert.Contains("ALERT('');", Add("CG01", "2026-12-01", "7").Scripts());
         Assert.Equal(1L, site.Scalar("select count(*) from Config_GST where GST_ChargeGroupID='CG01'"));
+        Assert.Contains("alert('Input string was not in a correct format.');", Add("CG01", "2026-12-02", "nine").Scripts());
+    }
+
+    [Fact]
+    public void ASubAccountListLeftUnselectedSavesWithNoSubAccount()
+    {
+        var b = new Browser(site).SignIn("admin", page: "/management/GST.aspx?id=ADD");
+        b.Post("ddlunrsubacc", "CB:SYSTM00002", null, ("ddlunracc", "SYSTM00002"));
+        Assert.Contains("Valueseg('1');", b.Scripts());
+        Assert.Contains("winclose();", b.Post(null, ("Button1", "Save"), ("txtGroup", "CG09"), ("txtGroup_hidden", "CG09"), ("Dateedit", "2027-03-01"), ("ddlunrsubacc", "")).Scripts());
+        Assert.Equal("", site.Scalar("select GST_SbAcCodeUnRealised from Config_GST where GST_ChargeGroupID='CG09'"));
     }
 
     [Fact]

@@ -14,6 +14,7 @@ public class ImportTests
         Assert.Contains("alert('Import Successfully!')", b.Upload("MarketStatsSelectFile", "closing.csv", ("BtnSave", "Import")).Html);
         Assert.Equal(2045.5m, site.Scalar("select ClosingRates_Rate from Trans_ClosingRates where ClosingRates_Symbol='GOLD' and ClosingRates_Module='DGCXClosingRates' and ClosingRates_ModifyUser=1"));
         Assert.Contains("alert('Selected File Cannot Be Blank!')", b.Upload("MarketStatsSelectFile", "", ("BtnSave", "Import")).Html);
+        Assert.Contains("alert('Error converting data type varchar to numeric.", b.Upload("MarketStatsSelectFile", "dfrs.csv", ("BtnSave", "Import")).Html);
     }
 
     [Fact]

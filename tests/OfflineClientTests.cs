@@ -41,6 +41,14 @@ public class OfflineClientTests
     }
 
     [Fact]
+    public void ASignedOutUserIsSignedOff()
+    {
+        var b = new Browser(site).Get("/management/OfflineClient.aspx");
+        Assert.True(b.Response.IsSuccessStatusCode);
+        Assert.Contains("SignOff();", b.Scripts());
+    }
+
+    [Fact]
     public void ListsAreBoundInOrderAndCancelClearsTheForm()
     {
         var b = new Browser(site).SignIn("admin", page: "/management/OfflineClient.aspx");

@@ -23,12 +23,8 @@ public partial class management_ArbGroup : System.Web.UI.Page, System.Web.Sessio
 
     protected void Page_PreInit(object sender, EventArgs e)
     {
-        // Page access is checked only on the first request, not on postbacks.
-        if (!IsPostBack)
-        {
-            String uri = HttpContext.Current.Request.Url.ToString();
-            oDBEngine.Call_CheckPageaccessebility(uri);
-        }
+        String uri = HttpContext.Current.Request.Url.ToString();
+        oDBEngine.Call_CheckPageaccessebility(uri);
     }
     protected void Page_Load(object sender, System.EventArgs e)
     {

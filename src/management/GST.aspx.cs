@@ -25,6 +25,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
 
         ddlunracc.DataBind();
          
+        e1 = Session["userlastsegment"].ToString();
         if (!IsPostBack)
         {
            
@@ -32,7 +33,6 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
             
             txtGroup.Attributes.Add("onkeyup", "CallAjax(this,'GroupHrchyCH',event)");
          
-            e1 = Session["userlastsegment"].ToString();
             if (Session["userlastsegment"].ToString() == "3")
             {
                 txtGroup.Enabled = false;
@@ -470,7 +470,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
                         {
                             ObjCommand.Parameters.AddWithValue("@GST_GnAcCodeUnRealised", "");
                         }
-                        if (ddlunrsubacc.Items.Count != 0)
+                        if (ddlunrsubacc.SelectedItem != null)
                         {
                             ObjCommand.Parameters.AddWithValue("@GST_SbAcCodeUnRealised", ddlunrsubacc.SelectedItem.Value);
                         }
@@ -478,7 +478,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
                         {
                             ObjCommand.Parameters.AddWithValue("@GST_SbAcCodeUnRealised", "");
                         }
-                        if (ddlrsubacc.Items.Count != 0)
+                        if (ddlrsubacc.SelectedItem != null)
                         {
                             ObjCommand.Parameters.AddWithValue("@GST_SbAcCodeRealised", ddlrsubacc.SelectedItem.Value);
                         }
@@ -511,8 +511,9 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
 
                    
             }
-            catch
+            catch (Exception ex)
             {
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "JScript3", "<script>alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');</script>");
             }
 
         }      

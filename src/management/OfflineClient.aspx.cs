@@ -243,10 +243,12 @@ public partial class management_OfflineClient : System.Web.UI.Page
     {
         this.Page.ClientScript.RegisterStartupScript(this.GetType(), "heightL", "<script>height();</script>");
 
-        // The sign-off script is only registered for the browser; this method keeps running after
-        // it, and the next line still reads userid.
+        // With no signed-in user the page only signs the browser off; the rest reads userid.
         if (HttpContext.Current.Session["userid"] == null)
+        {
             Page.ClientScript.RegisterStartupScript(this.GetType(), "SighOff", "<script>SignOff();</script>");
+            return;
+        }
 
         // The file name is the user id prefixed to a fixed name. For example, user id 17 gives
         // "../Documents/17offlineClient.xml", so each user builds a separate batch.
@@ -588,69 +590,70 @@ public partial class management_OfflineClient : System.Web.UI.Page
     /// </summary>
     protected void btnSaveDB_Click(object sender, EventArgs e)
     {
-        SqlConnection cn = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["DBConnectionDefault"]);
-        if (cn.State == ConnectionState.Open)
+        using (SqlConnection cn = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["DBConnectionDefault"]))
         {
-            cn.Close();
-        }
-        cn.Open();
-        SqlCommand com = new SqlCommand("sp_Insert_Trans_NSDLOfflineAccont", cn);
-        com.CommandType = CommandType.StoredProcedure;
-        // The batch saved so far is loaded from the user's file, where one exists.
-        if (File.Exists(Server.MapPath(OfflineClient_XMLPATH)))
-            datatemp.ReadXml(Server.MapPath(OfflineClient_XMLPATH));
-        // The parameters are built before the empty check. The connection is open at this point,
-        // and the early return closes it.
-        com.Parameters.AddWithValue("@dp", Session["usersegid"].ToString());
-        com.Parameters.AddWithValue("@doc", datatemp.GetXml());
-        com.Parameters.AddWithValue("@userid", Session["userid"].ToString());
-        // Zero tables means nothing was loaded into datatemp during this request, so there is
-        // nothing to submit.
-        if (datatemp.Tables.Count == 0)
-        {
-            cn.Close();
-            string strMessage = "No record exists.";
-            System.Web.UI.ScriptManager.RegisterStartupScript(HttpContext.Current.Handler as System.Web.UI.Page, HttpContext.Current.GetType(), "di", "alert('" + strMessage + "');", true);
-            return;
-        }
-        int i = 0;
-        // ExecuteNonQuery returns the rows affected as reported by the procedure. Zero or less
-        // leaves the XML file in place, so the entries can be submitted again.
-        i = com.ExecuteNonQuery();
-        cn.Close();
-        if (i > 0)
-        {
-            if (File.Exists(Server.MapPath(OfflineClient_XMLPATH)))
+            if (cn.State == ConnectionState.Open)
             {
-                try
-                {
-                    // The backup with suffix "v" is refreshed only when one already exists;
-                    // otherwise no backup is made.
-                    if (File.Exists(Server.MapPath(OfflineClient_XMLPATH + "v")))
-                    {
-                        File.Delete(Server.MapPath(OfflineClient_XMLPATH + "v"));
-                        File.Copy(Server.MapPath(OfflineClient_XMLPATH), Server.MapPath(OfflineClient_XMLPATH + "v"));
-                    }
-                }
-                catch
-                {
-                    // If refreshing the backup fails, the working file is deleted first. The copy
-                    // below then runs against a file that is already gone, so it throws out of the
-                    // catch.
-                    File.Delete(Server.MapPath(OfflineClient_XMLPATH));
-                    if (File.Exists(Server.MapPath(OfflineClient_XMLPATH + "v")))
-                    {
-                        File.Delete(Server.MapPath(OfflineClient_XMLPATH + "v"));
-                        File.Copy(Server.MapPath(OfflineClient_XMLPATH), Server.MapPath(OfflineClient_XMLPATH + "v"));
-                    }
-                }
-
-                // Removing the file makes the next save start a new batch with a fresh column
-                // structure.
-                File.Delete(Server.MapPath(OfflineClient_XMLPATH));
+                cn.Close();
             }
-            // The message is kept only in ViewState; nothing in this method displays it.
-            ViewState["RowAffected"] = "Record Successfully Inserted";
+            cn.Open();
+            SqlCommand com = new SqlCommand("sp_Insert_Trans_NSDLOfflineAccont", cn);
+            com.CommandType = CommandType.StoredProcedure;
+            // The batch saved so far is loaded from the user's file, where one exists.
+            if (File.Exists(Server.MapPath(OfflineClient_XMLPATH)))
+                datatemp.ReadXml(Server.MapPath(OfflineClient_XMLPATH));
+            // The parameters are built before the empty check. The connection is open at this point,
+            // and the early return closes it.
+            com.Parameters.AddWithValue("@dp", Session["usersegid"].ToString());
+            com.Parameters.AddWithValue("@doc", datatemp.GetXml());
+            com.Parameters.AddWithValue("@userid", Session["userid"].ToString());
+            // Zero tables means nothing was loaded into datatemp during this request, so there is
+            // nothing to submit.
+            if (datatemp.Tables.Count == 0)
+            {
+                cn.Close();
+                string strMessage = "No record exists.";
+                System.Web.UI.ScriptManager.RegisterStartupScript(HttpContext.Current.Handler as System.Web.UI.Page, HttpContext.Current.GetType(), "di", "alert('" + strMessage + "');", true);
+                return;
+            }
+            int i = 0;
+            // ExecuteNonQuery returns the rows affected as reported by the procedure. Zero or less
+            // leaves the XML file in place, so the entries can be submitted again.
+            i = com.ExecuteNonQuery();
+            cn.Close();
+            if (i > 0)
+            {
+                if (File.Exists(Server.MapPath(OfflineClient_XMLPATH)))
+                {
+                    try
+                    {
+                        // The backup with suffix "v" is refreshed only when one already exists;
+                        // otherwise no backup is made.
+                        if (File.Exists(Server.MapPath(OfflineClient_XMLPATH + "v")))
+                        {
+                            File.Delete(Server.MapPath(OfflineClient_XMLPATH + "v"));
+                            File.Copy(Server.MapPath(OfflineClient_XMLPATH), Server.MapPath(OfflineClient_XMLPATH + "v"));
+                        }
+                    }
+                    catch
+                    {
+                        // If refreshing the backup fails, it is tried once more from the working file,
+                        // which is deleted after that.
+                        if (File.Exists(Server.MapPath(OfflineClient_XMLPATH + "v")))
+                        {
+                            File.Delete(Server.MapPath(OfflineClient_XMLPATH + "v"));
+                            File.Copy(Server.MapPath(OfflineClient_XMLPATH), Server.MapPath(OfflineClient_XMLPATH + "v"));
+                        }
+                        File.Delete(Server.MapPath(OfflineClient_XMLPATH));
+                    }
+
+                    // Removing the file makes the next save start a new batch with a fresh column
+                    // structure.
+                    File.Delete(Server.MapPath(OfflineClient_XMLPATH));
+                }
+                // The message is kept only in ViewState; nothing in this method displays it.
+                ViewState["RowAffected"] = "Record Successfully Inserted";
+            }
         }
     }
 }

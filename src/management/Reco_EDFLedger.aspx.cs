@@ -29,11 +29,8 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
    
     protected void Page_PreInit(object sender, EventArgs e)
     {
-        if (!IsPostBack)
-        {
-            string url = HttpContext.Current.Request.Url.ToString();
-            oDBEngine.Call_CheckPageaccessebility(url);
-        }
+        string url = HttpContext.Current.Request.Url.ToString();
+        oDBEngine.Call_CheckPageaccessebility(url);
     }
 
     protected void Page_Load(object sender, EventArgs e)
@@ -46,6 +43,7 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
     }
     protected void BtnGenerate_Click(object sender, EventArgs e)
     {
+         string FileFullPath = null, FilnameGlobalTaxpath = null;
          try
          {
             DataTable CsvData = new DataTable();
@@ -61,13 +59,14 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
             hdnFileName.Value = Filname.ToString();
             // The saved copy gets a random name with no extension, so concurrent uploads of the
             // same file never overwrite each other's web-side copy.
-            string FileFullPath = Server.MapPath(System.Configuration.ConfigurationManager.AppSettings.Get("SaveCSV").ToString() + Guid.NewGuid().ToString("N"));
+            FileFullPath = Server.MapPath(System.Configuration.ConfigurationManager.AppSettings.Get("SaveCSV").ToString() + Guid.NewGuid().ToString("N"));
             OFDSelectFile.PostedFile.SaveAs(FileFullPath);
             FileInfo fileinfo = new FileInfo(FileFullPath);
             string FilePathsql = System.Configuration.ConfigurationManager.AppSettings.Get("SaveCSVsql");
-            string FilnameGlobalTaxpath = Path.Combine(FilePathsql, Filname);
+            FilnameGlobalTaxpath = Path.Combine(FilePathsql, fileinfo.Name);
             // The procedure reads the file from the path in SaveCSVsql, so the copy must exist
-            // there before the call; an existing file with the same name is overwritten.
+            // there before the call; it takes the saved copy's random name, so concurrent uploads
+            // never share it.
             File.Copy(FileFullPath, FilnameGlobalTaxpath, true);
 
             // Appending an empty string writes no data; the call throws if the copied file cannot
@@ -123,8 +122,8 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
                         Csvsucessdetails = CsvData.Copy();
                         Csvsucessdetails.AcceptChanges();
 
-                        // Both copies are deleted only after Fill succeeds; if the procedure
-                        // throws, the catch block leaves them on disk.
+                        // Both copies are deleted once Fill succeeds; if anything throws, the catch
+                        // block deletes them.
                         if (File.Exists(FileFullPath))
                             File.Delete(FileFullPath);
 
@@ -154,6 +153,10 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
             // the page instead of propagating.
             importstatus.Text = ex.Message.ToString() + "<br>";
             importstatus.Text = importstatus.Text + "Error Generating. Please try again";
+            if (File.Exists(FileFullPath))
+                File.Delete(FileFullPath);
+            if (File.Exists(FilnameGlobalTaxpath))
+                File.Delete(FilnameGlobalTaxpath);
         }
     }
 

@@ -24,11 +24,8 @@ public partial class management_frm_CdslBill : System.Web.UI.Page
     String dp;
     protected void Page_PreInit(object sender, EventArgs e)
     {
-        if (!IsPostBack)
-        {
-            string pagename = HttpContext.Current.Request.Url.ToString();
-            this.oDBEngine.Call_CheckPageaccessebility(pagename);
-        }
+        string pagename = HttpContext.Current.Request.Url.ToString();
+        this.oDBEngine.Call_CheckPageaccessebility(pagename);
     }
     protected void Page_Load(object sender, EventArgs e)
     {

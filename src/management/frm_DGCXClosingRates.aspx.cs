@@ -32,9 +32,9 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
     private string isin;
     private string settlementId;
     DBEngine oDBEngine = new DBEngine(string.Empty);
-    static string path;
+    string path;
     static string path1;
-    static string FileName;
+    string FileName;
     static string s;
     static string pathHolding;
     static string pathRemat;
@@ -42,11 +42,8 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
     static string cannotParse;
     protected void Page_PreInit(object sender, EventArgs e)
     {
-        if (!IsPostBack)
-        {
-            string pagename = HttpContext.Current.Request.Url.ToString();
-            this.oDBEngine.Call_CheckPageaccessebility(pagename);
-        }
+        string pagename = HttpContext.Current.Request.Url.ToString();
+        this.oDBEngine.Call_CheckPageaccessebility(pagename);
     }
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -74,10 +71,12 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
                 FilePath = System.IO.Path.GetFullPath(MarketStatsSelectFile.PostedFile.FileName);
                 FileName = System.IO.Path.GetFileName(FilePath);
                 hdfname.Value = FileName;
-                var savedPath = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + FileName);
+                // The upload is saved under a random name with no extension, so no upload can be served
+                // as a script, and concurrent uploads of the same file never share a copy.
+                var savedPath = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + Guid.NewGuid().ToString("N"));
                 MarketStatsSelectFile.PostedFile.SaveAs(savedPath);
                 System.IO.FileInfo file = new System.IO.FileInfo(savedPath);
-                path = System.IO.Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], FileName);
+                path = System.IO.Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], file.Name);
                 FIICXCSV = new System.IO.FileInfo(savedPath);
 
                 System.IO.File.Copy(savedPath, path, true);
@@ -119,9 +118,17 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
             }
 
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-
+            if (FIICXCSV != null && File.Exists(FIICXCSV.FullName))
+            {
+                File.Delete(FIICXCSV.FullName);
+            }
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
+            this.Page.ClientScript.RegisterStartupScript(this.GetType(), "PageScript", "<script language='javascript'>alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');</script>");
         }
     }
     public void ClearArray()

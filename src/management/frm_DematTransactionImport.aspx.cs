@@ -49,11 +49,8 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
     DBEngine oDBEngine = new DBEngine(string.Empty);
     protected void Page_PreInit(object sender, EventArgs e)
     {
-        if (!IsPostBack)
-        {
-            string url = System.Web.HttpContext.Current.Request.Url.ToString();
-            oDBEngine.Call_CheckPageaccessebility(url);
-        }
+        string url = System.Web.HttpContext.Current.Request.Url.ToString();
+        oDBEngine.Call_CheckPageaccessebility(url);
     }
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -138,11 +135,13 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
         {
             FilePath = Path.GetFullPath(FileUpload1.PostedFile.FileName);
             FileName = Path.GetFileName(FileUpload1.PostedFile.FileName);
-            UploadPath = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + FileName);
+            // The upload is saved under a random name with no extension, so no upload can be served
+            // as a script, and concurrent uploads of the same file never share a copy.
+            UploadPath = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + Guid.NewGuid().ToString("N"));
             FileUpload1.PostedFile.SaveAs(UploadPath);
             if (cmbFileType.SelectedItem.Value != "5")
             {
-                path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], FileName);
+                path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], Path.GetFileName(UploadPath));
                 File.Copy(UploadPath, path, true);
             }
             uid = Session["userid"].ToString();
@@ -258,7 +257,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
             #region RCBDL
             else if (cmbFileType.SelectedItem.Value == "5")
             {
-                if (!FICSV.Name.StartsWith("RCBDL"))
+                if (!FileName.StartsWith("RCBDL"))
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "notRCBDL", "<script>notRCBDLFileAlert();</script>");
                 }
@@ -271,13 +270,13 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
             #region ARBDL
             else if (cmbFileType.SelectedItem.Value == "6")
             {
-                if (!FICSV.Name.StartsWith("ARBDL"))
+                if (!FileName.StartsWith("ARBDL"))
                 {
                     Page.ClientScript.RegisterStartupScript(this.GetType(), "notARBDL", "<script>notARBDLFileAlert();</script>");
                 }
                 else
                 {
-                    path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], FileName);
+                    path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], Path.GetFileName(UploadPath));
                     File.Copy(UploadPath, path, true);
                     ImportFile(path);
                 }
@@ -286,7 +285,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
             #region CADT/DECO3
             else if (cmbFileType.SelectedItem.Value == "7")
             {
-                path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], FileName);
+                path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], Path.GetFileName(UploadPath));
                 File.Copy(UploadPath, path, true);
                 ImportFile(path);
             }
@@ -604,7 +603,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
         int txtCount = strRcbdl.Length;
         if (txtCount > 0)
         {
-            path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], FileName.Split('.')[0] + "_" + uid + "." + FileName.Split('.')[1]);
+            path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], Path.GetFileNameWithoutExtension(FileName) + "_" + uid + Path.GetExtension(FileName));
             {
                 using (StreamWriter sw = new StreamWriter(path))
                 {

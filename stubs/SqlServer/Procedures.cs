@@ -36,11 +36,16 @@ public static class Procedures
     public static Database.Outcome Import_DGCXClosingRates(Database db, P p)
     {
         int rows = 0;
-        foreach (var line in Lines(S(p, "FilePath")))
+        var lines = Lines(S(p, "FilePath"));
+        for (int i = 0; i < lines.Length; i++)
         {
-            var f = line.Split(',').Select(x => x.Trim()).ToArray();
+            var f = lines[i].Split(',').Select(x => x.Trim()).ToArray();
             decimal rate;
-            if (f.Length < 4 || !decimal.TryParse(f[3], NumberStyles.Any, Inv, out rate)) continue; // header or short line
+            if (f.Length < 4 || !decimal.TryParse(f[3], NumberStyles.Any, Inv, out rate))
+            {
+                if (i == 0) continue; // the header line
+                throw new Exception("Error converting data type varchar to numeric.");
+            }
             rows += db.Run("insert into Trans_ClosingRates values (@m, @d, @s, @e, @r, @u)",
                 Args("@m", S(p, "Module"), "@d", f[0], "@s", f[1], "@e", f[2], "@r", rate, "@u", p["ModifyUser"])).Affected;
         }
