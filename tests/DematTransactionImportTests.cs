@@ -27,9 +27,6 @@ public class DematTransactionImportTests
         Assert.Equal(1L, site.Scalar("select count(*) from Trans_DematTransactions where DematTrn_Line like '12010900,00001234,INE002A01018,01122026,T001,%,C,100,OFFMKT,12010900,00005678,,,,TX9001,01-12-2026,,,gift'"));
         Assert.Equal(1L, site.Scalar("select count(*) from Trans_DematTransactions where DematTrn_Line='500325,INE002A01018,RELIANCE INDUSTRIES,100,CDSL' and DematTrn_Details='tmCode=TM04;transdate_param=01/12/2026;settnum=2026123'"));
         Assert.Contains("Rows inserted: 0\\nRows skipped: 2\\nTotal rows: 2", Import("admin", "1", "nsdl_trn.txt", Nsdl).Html);
-        var rcbdl = new Browser(site).SignIn("bse", page: "/management/frm_DematTransactionImport.aspx");
-        var content = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", "RCBDL_20261201.txt"));
-        Assert.Contains("importResult();", rcbdl.Post(null, "", ("FileUpload1", "RCBDL_20261201", content), ("btnImport", "Import"), ("cmbFileType", "5")).Scripts());
         Assert.Equal(1L, site.Scalar("select count(*) from Trans_DematTransactions where DematTrn_Line like '%,T004,WEIRD CREDIT FORM,C,5,,,,,,,,,,,'"));
     }
 

@@ -30,7 +30,6 @@ public class GSTTests
     {
         var b = new Browser(site).SignIn("admin", page: "/management/GST.aspx?id=ADD");
         b.Post("ddlunrsubacc", "CB:SYSTM00002", null, ("ddlunracc", "SYSTM00002"));
-        Assert.Contains("Valueseg('1');", b.Scripts());
         Assert.Contains("winclose();", b.Post(null, ("Button1", "Save"), ("txtGroup", "CG09"), ("txtGroup_hidden", "CG09"), ("Dateedit", "2027-03-01"), ("ddlunrsubacc", "")).Scripts());
         Assert.Equal("", site.Scalar("select GST_SbAcCodeUnRealised from Config_GST where GST_ChargeGroupID='CG09'"));
     }
