@@ -14,9 +14,9 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
     int ID;
     DataTable DT = new DataTable();
     DBEngine oDBEngine = new DBEngine(System.Configuration.ConfigurationSettings.AppSettings["DBConnectionDefault"]);
-    string data, ar2, ar1, e1;
-    string[,] r1;
-    string createdate, createuser, lastmodifyuser, modifydate, group, segment, reacc, unreacc, ledgertype,acc,unacc;
+    string data, lastsegment;
+    string[,] GroupName;
+    string createdate, createuser, lastmodifyuser, modifydate, group, segment, reacc, unreacc,acc,unacc;
    
     decimal SGSTrate, IGSTrate, CGSTrate,UTTrate;
     protected void Page_Load(object sender, EventArgs e)
@@ -25,7 +25,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
 
         ddlunracc.DataBind();
          
-        e1 = Session["userlastsegment"].ToString();
+        lastsegment = Session["userlastsegment"].ToString();
         if (!IsPostBack)
         {
            
@@ -44,8 +44,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
                 lbl6.Enabled   =true;
             }
         }
-        string cstext1 = "";
-        cstext1 = "<script language='javascript'>Valueseg('" + e1 + "');</script>";
+        string cstext1 = "<script language='javascript'>Valueseg('" + lastsegment + "');</script>";
         ClientScript.RegisterStartupScript(this.GetType(), "JScript", cstext1);
 
         string cbReference = Page.ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerData", "context");
@@ -94,16 +93,14 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
   
     private void ShowForm()
     {
-     
-                Request.QueryString["id"].ToString();
-        
+
         if (Request.QueryString["id"].Contains("ADD"))
         {
             ddlcmpname.Value = Session["LastCompany"].ToString();
-            string[,] GeteName = oDBEngine.GetFieldValue("tbl_master_segment", "seg_name", " seg_id='" + HttpContext.Current.Session["userlastsegment"].ToString() + "'", 1);
-            if (GeteName[0, 0] != "n")
+            string[,] SegmentName = oDBEngine.GetFieldValue("tbl_master_segment", "seg_name", " seg_id='" + HttpContext.Current.Session["userlastsegment"].ToString() + "'", 1);
+            if (SegmentName[0, 0] != "n")
             {
-                ddlsegment.Text = GeteName[0, 0];
+                ddlsegment.Text = SegmentName[0, 0];
             }
             ddlcmpname.ClientEnabled = false;
             ddlsegment.ClientEnabled = false;
@@ -113,8 +110,6 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
           
             ddlrmainacc.Items.Insert(0, new ListEditItem("--Select --"));
             ddlrmainacc.Value = "--Select Account--";
-
-            ddlcmpname.SelectedIndex.Equals(0);
 
           
             txtCGSTrate.Text = "";
@@ -147,7 +142,6 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
             }
             ddlsegment.ClientEnabled = false;
             ddlcmpname.Value = MainData[0, 0];
-            string se = MainData[0, 1].ToString().Trim();
             ddlsegment.Value = MainData[0, 1].Trim();
             ddlcmpname.ClientEnabled = false;
 
@@ -210,8 +204,8 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
             else
             {
 
-                r1 = oDBEngine.GetFieldValue("Master_ChargeGroup", "(isnull(ChargeGroup_Name,''))+'[' + ChargeGroup_Code+']'as d", "ChargeGroup_Type='2'and ChargeGroup_Code='" + MainData[0, 11].Replace("'", "''") + "'", 1);
-                txtGroup.Text = r1[0, 0];
+                GroupName = oDBEngine.GetFieldValue("Master_ChargeGroup", "(isnull(ChargeGroup_Name,''))+'[' + ChargeGroup_Code+']'as d", "ChargeGroup_Type='2'and ChargeGroup_Code='" + MainData[0, 11].Replace("'", "''") + "'", 1);
+                txtGroup.Text = GroupName[0, 0];
                 txtGroup_hidden.Text = MainData[0, 11];
 
             }
@@ -367,7 +361,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
                     dt = oDBEngine.GetDataTable("select GST_DateFrom from Config_GST where GST_ExchangeSegmentID='" + Session["Usersegid"].ToString() + "' and GST_CompanyID='" + Session["LastCompany"].ToString() + "' and GST_ChargeGroupID='" + txtGroup_hidden.Text.ToString().Replace("'", "''") + "' ");
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        if (dt.Rows[i]["GST_DateFrom"].ToString() == Convert.ToString(Dateedit.Value).ToString())
+                        if (dt.Rows[i]["GST_DateFrom"].ToString() == Convert.ToString(Dateedit.Value))
                         {
                             chk = "checked";
                             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "JScript21", "<script>ALERT('');</script>");
@@ -380,7 +374,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
                         ddlsegment.Enabled = true;
                         ddlunrsubacc.Enabled = true;
                         ddlrsubacc.Enabled = true;
-                        createdate = (oDBEngine.GetDate()).ToString();
+                        createdate = oDBEngine.GetDate().ToString();
                         Session["cdate"] = createdate;
                        
 
@@ -456,7 +450,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
 
                         if (Dateedit.Value != null)
                         {
-                            ObjCommand.Parameters.AddWithValue("@GST_DateFrom", (Dateedit.Value));
+                            ObjCommand.Parameters.AddWithValue("@GST_DateFrom", Dateedit.Value);
                         }
                         else
                         {
@@ -526,9 +520,7 @@ public partial class management_GST : System.Web.UI.Page, ICallbackEventHandler
     {
        
 
-        string s = eventArgument.ToString();
-        string args = s;
-        string[] val = args.Split('~');
+        string[] val = eventArgument.Split('~');
 
         if (val[0] == "AccRel")
         {
