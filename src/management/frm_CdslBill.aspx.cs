@@ -46,17 +46,12 @@ public partial class management_frm_CdslBill : System.Web.UI.Page
     void bindFrmToDate()
     {
         DateTime CurrentDate;
-        DateTime TDate = DateTime.Today;
-        TDate.AddDays(7);
-
-        string CDay = String.Format("{0:dd}", DateTime.Today) + "-" + String.Format("{0:MM}", DateTime.Today) + "-" + String.Format("{0:yyyy}", DateTime.Today);
 
         CurrentDate = Convert.ToDateTime(Session["FinYearEnd"]);
 
         txtbillDate.Text = CurrentDate.ToString("dd-MM-yyyy");
         txtDueDate.Text = CurrentDate.AddDays(7).ToString("dd-MM-yyyy");
-        DateTime Date = CurrentDate.AddMonths(0);
-        cmbMonth.Value = String.Format("{0:MMM}", Date);
+        cmbMonth.Value = String.Format("{0:MMM}", CurrentDate);
     }
     protected void cmb_Callback(object source, CallbackEventArgsBase e)
     {
@@ -89,7 +84,6 @@ public partial class management_frm_CdslBill : System.Web.UI.Page
         InternalDpID = temp.Rows[0][2].ToString();
         segmentid = temp.Rows[0][1].ToString();
         string currentDate, endDate;
-        string checkdate;
         currentDate = "01 " + Convert.ToString(cmbMonth.SelectedItem.Value) + " " + year;
 
 
@@ -97,8 +91,6 @@ public partial class management_frm_CdslBill : System.Web.UI.Page
         DateTime endDate1 = Mydate.AddMonths(1).AddTicks(-1);
 
         endDate = String.Format("{0:dd/MMMM/yyyy}", endDate1);
-
-        checkdate = txtbillDate.Text;
 
         if (e.Parameter.ToString() == "0")
         {
@@ -322,7 +314,6 @@ public partial class management_frm_CdslBill : System.Web.UI.Page
 
             }
             Dt.Reset();
-            date = "";
         }
     }
 }
