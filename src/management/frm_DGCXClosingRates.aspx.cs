@@ -21,7 +21,7 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
     public string[] InputValue1 = new string[20];
     DataTable dt1 = new DataTable();
     private string FilePath = "";
-    System.IO.FileInfo FIICXCSV;
+    System.IO.FileInfo FICSV;
     private string TableName;
     private string t1;
     System.IO.FileInfo securitytxt;
@@ -67,7 +67,6 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
                 s = string.Empty;
                 time = string.Empty;
                 cannotParse = string.Empty;
-                TransctionDescription t = new TransctionDescription();
                 FilePath = System.IO.Path.GetFullPath(MarketStatsSelectFile.PostedFile.FileName);
                 FileName = System.IO.Path.GetFileName(FilePath);
                 hdfname.Value = FileName;
@@ -75,14 +74,12 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
                 // as a script, and concurrent uploads of the same file never share a copy.
                 var savedPath = Server.MapPath(ConfigurationManager.AppSettings["SaveCSV"].ToString() + Guid.NewGuid().ToString("N"));
                 MarketStatsSelectFile.PostedFile.SaveAs(savedPath);
-                System.IO.FileInfo file = new System.IO.FileInfo(savedPath);
-                path = System.IO.Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], file.Name);
-                FIICXCSV = new System.IO.FileInfo(savedPath);
+                path = System.IO.Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], System.IO.Path.GetFileName(savedPath));
+                FICSV = new System.IO.FileInfo(savedPath);
 
                 System.IO.File.Copy(savedPath, path, true);
 
                 ClearArray();
-                DBEngine objEngine = new DBEngine(System.Configuration.ConfigurationSettings.AppSettings["DBConnectionDefault"]);
 
 
                 InputName[0] = "Module";
@@ -120,9 +117,9 @@ public partial class management_frm_DGCXClosingRates : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            if (FIICXCSV != null && File.Exists(FIICXCSV.FullName))
+            if (FICSV != null && File.Exists(FICSV.FullName))
             {
-                File.Delete(FIICXCSV.FullName);
+                File.Delete(FICSV.FullName);
             }
             if (File.Exists(path))
             {
