@@ -43,18 +43,16 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
     }
     protected void BtnGenerate_Click(object sender, EventArgs e)
     {
-         string FileFullPath = null, FilnameGlobalTaxpath = null;
+         string FileFullPath = null, FileFullPathsql = null;
          try
          {
             DataTable CsvData = new DataTable();
             DataTable Csvsucessdetails = new DataTable();
-            DataTable financialyear = new DataTable();
+            DataTable companydetails = new DataTable();
             DataTable uploadeddetails = new DataTable();
             string FPath = "";
             string Filname = null;
 
-             string f = Path.GetFullPath(OFDSelectFile.PostedFile.FileName);
-             string dtds = oDBEngine.GetDate(113).ToString();
             Filname = Path.GetFileName(OFDSelectFile.PostedFile.FileName);
             hdnFileName.Value = Filname.ToString();
             // The saved copy gets a random name with no extension, so concurrent uploads of the
@@ -63,19 +61,19 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
             OFDSelectFile.PostedFile.SaveAs(FileFullPath);
             FileInfo fileinfo = new FileInfo(FileFullPath);
             string FilePathsql = System.Configuration.ConfigurationManager.AppSettings.Get("SaveCSVsql");
-            FilnameGlobalTaxpath = Path.Combine(FilePathsql, fileinfo.Name);
+            FileFullPathsql = Path.Combine(FilePathsql, fileinfo.Name);
             // The procedure reads the file from the path in SaveCSVsql, so the copy must exist
             // there before the call; it takes the saved copy's random name, so concurrent uploads
             // never share it.
-            File.Copy(FileFullPath, FilnameGlobalTaxpath, true);
+            File.Copy(FileFullPath, FileFullPathsql, true);
 
             // Appending an empty string writes no data; the call throws if the copied file cannot
             // be opened for writing.
-            File.AppendAllText(FilnameGlobalTaxpath, "");
+            File.AppendAllText(FileFullPathsql, "");
 
             string segmentid = Session["userlastsegment"].ToString();
             string Excelsegmentid = HttpContext.Current.Session["usersegid"].ToString().Trim();
-            hdnPath.Value = FilnameGlobalTaxpath;
+            hdnPath.Value = FileFullPathsql;
             importstatus.Text = "";
             // The signed-out check comes after the session values above are read, so a missing
             // session key throws before reaching it.
@@ -83,7 +81,7 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
             { 
                 // Rows[0] assumes the company and user lookups each return a row; an empty table
                 // throws and the error is shown in importstatus.
-                financialyear = oDBEngine.GetDataTable("tbl_master_company", "cmp_Name", " cmp_internalId='" + Session["LastCompany"].ToString().Replace("'", "''") + "'");
+                companydetails = oDBEngine.GetDataTable("tbl_master_company", "cmp_Name", " cmp_internalId='" + Session["LastCompany"].ToString().Replace("'", "''") + "'");
                 uploadeddetails = oDBEngine.GetDataTable("tbl_master_user", "user_name", " user_id='" + Session["userid"].ToString().Replace("'", "''") + "'");
                 string DownloadBy = "Download By: " + uploadeddetails.Rows[0][0].ToString();
                 string DownloadDate = oDBEngine.GetDate(113).ToString();
@@ -95,7 +93,7 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
                 // These lines appear as header details in the exported workbook.
                 string[] strDetails = {"Download On: " + DownloadDate, DownloadBy,
                  "File Selected : " + Filname,
-                financialyear.Rows[0][0].ToString()};
+                companydetails.Rows[0][0].ToString()};
                 DataSet Ds = new DataSet();
                 using (SqlConnection sqlCon = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["DBConnectionDefault"]))
                 {
@@ -103,7 +101,7 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
                     {
                         // This path is the copy under SaveCSVsql, not the web-side file, since
                         // that is the one the procedure reads.
-                        dad.SelectCommand.Parameters.AddWithValue("@FilePath", FilnameGlobalTaxpath.ToString().Trim());
+                        dad.SelectCommand.Parameters.AddWithValue("@FilePath", FileFullPathsql.ToString().Trim());
                         dad.SelectCommand.Parameters.AddWithValue("@ModifyUser", Session["userid"].ToString()); 
                         dad.SelectCommand.Parameters.AddWithValue("@ExcSegmt", Excelsegmentid);
                         dad.SelectCommand.Parameters.AddWithValue("@CompanyID", Session["LastCompany"].ToString());
@@ -127,8 +125,8 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
                         if (File.Exists(FileFullPath))
                             File.Delete(FileFullPath);
 
-                        if (File.Exists(FilnameGlobalTaxpath))
-                            File.Delete(FilnameGlobalTaxpath);
+                        if (File.Exists(FileFullPathsql))
+                            File.Delete(FileFullPathsql);
 
                         GenericExcelExport Export = new GenericExcelExport();
                         if (Csvsucessdetails.Rows.Count > 0)
@@ -155,8 +153,8 @@ public partial class management_Reco_EDFLedger : System.Web.UI.Page
             importstatus.Text = importstatus.Text + "Error Generating. Please try again";
             if (File.Exists(FileFullPath))
                 File.Delete(FileFullPath);
-            if (File.Exists(FilnameGlobalTaxpath))
-                File.Delete(FilnameGlobalTaxpath);
+            if (File.Exists(FileFullPathsql))
+                File.Delete(FileFullPathsql);
         }
     }
 
