@@ -22,7 +22,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
     static string cannotParse;
 
     FileInfo FICSV;
-    string fileInfo;
+    string fileLine;
     int indx;
     string[] lineSplit;
     string checkDpId, checkBenId;
@@ -71,16 +71,15 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
 
     private void FileTypeBind()
     {
-        DataTable dt_test = new DataTable();
-        dt_test = oDBEngine.GetDataTable("Config_GlobalSettings", "GlobalSettings_Value","GlobalSettings_SegmentID='"+Session["usersegid"].ToString().Trim()+"' and GlobalSettings_Name='GS_NSEPAYOUT'");
+        DataTable dtNsePayout = oDBEngine.GetDataTable("Config_GlobalSettings", "GlobalSettings_Value","GlobalSettings_SegmentID='"+Session["usersegid"].ToString().Trim()+"' and GlobalSettings_Name='GS_NSEPAYOUT'");
         cmbFileType.Items.Insert(0, new ListItem("NSDL-Trn", "1"));
         cmbFileType.Items.Insert(1, new ListItem("CDSL-DPC9", "2"));
         cmbFileType.Items.Insert(2, new ListItem("Spead-e", "3"));
         if (System.Web.HttpContext.Current.Session["ExchangeSegmentID"].ToString() == "1")
         {
-            if (dt_test.Rows.Count > 0)
+            if (dtNsePayout.Rows.Count > 0)
             {
-                if (dt_test.Rows[0][0].ToString().Trim() == "2")
+                if (dtNsePayout.Rows[0][0].ToString().Trim() == "2")
                 {
                     cmbFileType.Items.Insert(3, new ListItem("CADT/Delivery", "7"));
                 }
@@ -148,8 +147,8 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
             FICSV = new FileInfo(UploadPath);
             using (StreamReader sr = new StreamReader(FICSV.ToString()))
             {
-                fileInfo = sr.ReadLine();
-                indx = fileInfo.IndexOf('~');
+                fileLine = sr.ReadLine();
+                indx = fileLine.IndexOf('~');
             }
            
             #region NSDL Transaction File
@@ -162,7 +161,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
                 }
                 else
                 {
-                    indx = fileInfo.IndexOf(',');
+                    indx = fileLine.IndexOf(',');
                     if (indx!= -1)
                     {
                         Page.ClientScript.RegisterStartupScript(this.GetType(), "notNsdlFile", "<script>notNsdlFileAlert();</script>");
@@ -184,8 +183,8 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
                 }
                 else
                 {
-                    checkDpId = fileInfo.Split('~')[2].Substring(0, 8);
-                    checkBenId = fileInfo.Split('~')[2].Substring(8, 8);
+                    checkDpId = fileLine.Split('~')[2].Substring(0, 8);
+                    checkBenId = fileLine.Split('~')[2].Substring(8, 8);
 
                     if (checkDpId != txtAccName_hidden.Text.Trim().Split('~')[0])
                     {
@@ -211,22 +210,22 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
                 }
                 else if (indx == -1)
                 {
-                    indx = fileInfo.IndexOf(',');
+                    indx = fileLine.IndexOf(',');
                     if (indx == -1)
                     {
                         Page.ClientScript.RegisterStartupScript(this.GetType(), "notDfrsFile", "<script>notDfrsFileAlert();</script>");
                     }
                     else
                     {
-                        if (fileInfo.Split(',')[1] != "DFRS" && fileInfo.Split(',')[1] != "Src")
+                        if (fileLine.Split(',')[1] != "DFRS" && fileLine.Split(',')[1] != "Src")
                         {
                             Page.ClientScript.RegisterStartupScript(this.GetType(), "notDfrsFile", "<script>notDfrsFileAlert();</script>");
                         }
                         else
                         {
-                            dfrsTmCode = fileInfo.Split(',')[3].Trim();
-                            dfrsTransDate = fileInfo.Split(',')[4].Trim();
-                            dfrsRefNo = fileInfo.Split(',')[6].Trim();
+                            dfrsTmCode = fileLine.Split(',')[3].Trim();
+                            dfrsTransDate = fileLine.Split(',')[4].Trim();
+                            dfrsRefNo = fileLine.Split(',')[6].Trim();
 
 
                             System.Text.StringBuilder s = new System.Text.StringBuilder();
@@ -489,9 +488,9 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
             using (StreamReader sr = new StreamReader(FICSV.ToString()))
             {
                 string template;
-                while ((fileInfo = sr.ReadLine()) != null)
+                while ((fileLine = sr.ReadLine()) != null)
                 {
-                    lineSplit = fileInfo.Split('~');
+                    lineSplit = fileLine.Split('~');
                     if (lineSplit[0] == "01")
                     {
                         dpId = lineSplit[1];
@@ -510,8 +509,6 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
                         if (lineSplit[3] == "C" && lineSplit[2].Substring(0, 5) != "NSCCL")
                         {
                             #region CREDIT TRANSACTION
-                            template = string.Empty;
-
                             template = td.Description(lineSplit[2]);
                             if (template.Length > 10)
                             {
@@ -537,8 +534,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
                     }
                 }
             }
-            int txtCount = FileContentTransction.Length;
-            if (txtCount > 0)
+            if (FileContentTransction.Length > 0)
             {
                 using (StreamWriter sw = new StreamWriter(path))
                 {
@@ -555,11 +551,11 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
            int lineNumber = 0;
             using (StreamReader sr = new StreamReader(FICSV.ToString()))
             {
-                while ((fileInfo = sr.ReadLine()) != null)
+                while ((fileLine = sr.ReadLine()) != null)
                 {
                     if(lineNumber==2)
                     {
-                        CmbpID=fileInfo.Substring(33,8);
+                        CmbpID=fileLine.Substring(33,8);
                         break;
                     }
                     lineNumber++;
@@ -574,34 +570,33 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
         int lineNumber = 0;
         using (StreamReader sr = new StreamReader(FICSV.ToString()))
         {
-            while ((fileInfo = sr.ReadLine()) != null)
+            while ((fileLine = sr.ReadLine()) != null)
             {
                 if (lineNumber == 3)
                 {
-                    rcbdlTransDate = fileInfo.Substring(0,10);
-                    settNum = fileInfo.Substring(47, 4) + fileInfo.Substring(85, 3);
+                    rcbdlTransDate = fileLine.Substring(0,10);
+                    settNum = fileLine.Substring(47, 4) + fileLine.Substring(85, 3);
                 }
                 if (lineNumber == 4)
                 {
-                    RcbdlTmCode = fileInfo.Substring(19, 4);
+                    RcbdlTmCode = fileLine.Substring(19, 4);
                 }
                 if (lineNumber > 7)
                 {
-                    scripCode = (fileInfo != String.Empty)?fileInfo.Substring(0,6):String.Empty;
+                    scripCode = (fileLine != String.Empty)?fileLine.Substring(0,6):String.Empty;
                     if (IsNumeric(scripCode))
                     {
-                        isin = fileInfo.Substring(7, 12);
-                        scripName = fileInfo.Substring(20, 20).Trim();
-                        strQty = fileInfo.Substring(56, 13).Trim();
-                        DP = fileInfo.Substring(74, 4);
+                        isin = fileLine.Substring(7, 12);
+                        scripName = fileLine.Substring(20, 20).Trim();
+                        strQty = fileLine.Substring(56, 13).Trim();
+                        DP = fileLine.Substring(74, 4);
                         strRcbdl.Append(scripCode + "," + isin + "," + scripName + "," + strQty + "," + DP +"\n");
                     }
                 }
                 lineNumber++;
             }
         }
-        int txtCount = strRcbdl.Length;
-        if (txtCount > 0)
+        if (strRcbdl.Length > 0)
         {
             path = Path.Combine(ConfigurationManager.AppSettings["SaveCSVsql"], Path.GetFileNameWithoutExtension(FileName) + "_" + uid + Path.GetExtension(FileName));
             {
@@ -617,8 +612,7 @@ public partial class management_frm_DematTransactionImport : System.Web.UI.Page
     protected bool IsNumeric(string str)
     {
         double num;
-        bool success = double.TryParse(str, out num);
-        return success;
+        return double.TryParse(str, out num);
     } 
     #endregion
 }
