@@ -616,10 +616,9 @@ public partial class management_OfflineClient : System.Web.UI.Page
                 System.Web.UI.ScriptManager.RegisterStartupScript(HttpContext.Current.Handler as System.Web.UI.Page, HttpContext.Current.GetType(), "di", "alert('" + strMessage + "');", true);
                 return;
             }
-            int i = 0;
             // ExecuteNonQuery returns the rows affected as reported by the procedure. Zero or less
             // leaves the XML file in place, so the entries can be submitted again.
-            i = com.ExecuteNonQuery();
+            int i = com.ExecuteNonQuery();
             cn.Close();
             if (i > 0)
             {
